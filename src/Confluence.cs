@@ -98,7 +98,7 @@ namespace SceuaApp
             }
             else
             {
-                QU = CRD * QU + (1 - CRD) * QT;
+                QU = CRD * QU0 + (1 - CRD) * QT;
             }
         }
 
