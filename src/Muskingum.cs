@@ -44,8 +44,8 @@ namespace SceuaApp
         public void Calculate()
         {
             KL = dt;
-            // The reach count is truncated, so KE below dt gives N = 0 and no routing: O2 then
-            // stays at its previous value.
+            // The reach count is truncated, so KE below dt gives N = 0 and no routing: O2 is then
+            // this step's inflow, set before the reach loop.
             N = (int)(KE / KL);
             XL = 0.5 - N * (1 - 2 * XE) / 2;
             double c = 0.5 * dt + KL - KL * XL;
@@ -61,6 +61,7 @@ namespace SceuaApp
                     O[i] = 0;
                 }
             }
+            O2 = I2;
             for (int i = 0; i < N; i++)
             {
                 O1 = O[i];
