@@ -84,9 +84,9 @@ namespace SceuaApp
             CID = Math.Pow(CI, 1 / M);
             CGD = Math.Pow(CG, 1 / M);
             CRD = Math.Pow(CR, 1 / M);
-            // U converts depth times area into discharge per step, using 3.6 and 24 as the unit
-            // factors.
-            U = F / 3.6 / 24;
+            // U converts a depth (mm) a step over an area (km2) into discharge (m3/s) for a step of
+            // dt hours.
+            U = F / 3.6 / dt;
             QS = CSD * QS + (1 - CSD) * (RS + RIM) * U;
             QI = CID * QI + (1 - CID) * RI * U;
             QG = CGD * QG + (1 - CGD) * RG * U;

@@ -101,6 +101,7 @@ namespace SceuaApp.Tests
             confluence.Calculate();
 
             Assert.Equal(0.316, confluence.CSD, 3);
+            Assert.Equal(100 / 3.6 / 12, confluence.U, 9);
         }
 
         [Fact]
