@@ -80,9 +80,9 @@ namespace SceuaApp
             path = System.IO.Path.Combine(StrPath, "Q.txt");
             using (StreamWriter sw = new StreamWriter(path))
             {
-                foreach (double i in m_Q)
+                foreach (double q in m_Q)
                 {
-                    sw.WriteLine(i);
+                    sw.WriteLine(q);
                 }
             }
         }

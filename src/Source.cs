@@ -93,7 +93,7 @@ namespace SceuaApp
                 S = S0 * FR0 / FR;
                 // Net rain is split into pieces of at most 5: for example, PE 12 gives N 3 and Q
                 // 4.
-                N = (int)((PE) / 5) + 1;
+                N = (int)(PE / 5) + 1;
                 Q = PE / N;
                 // Step rates are split again across the N pieces in the same way as above.
                 KIDD = (1 - Math.Pow(1 - (KID + KGD), 1.0 / N)) / (1 + KGD / KID);
